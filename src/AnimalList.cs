@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum AnimalList
+{
+    wife,
+    child,
+    chicken,
+    cow,
+    pow,
+    puppy,
+    dog,
+    cat,
+    soldier,
+    oldie,
+}

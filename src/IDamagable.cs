@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IDamagable
+{
+    void TakeDamage(float damage);
+}
