@@ -204,16 +204,19 @@ namespace UnityEngine
     // There is no sound device: what plays and stops is said on the console.
     public class AudioSource : Behaviour
     {
+        AudioClip last;
+
         public float volume { get; set; } = 1;
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
+            last = clip;
             Debug.Log("[audio] plays " + clip?.name);
         }
 
         public void Stop()
         {
-            Debug.Log("[audio] stops");
+            Debug.Log("[audio] stops " + last?.name);
         }
     }
 
