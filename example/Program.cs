@@ -46,7 +46,7 @@ public static class Program
 
     static void Feed(ConsoleKeyInfo key)
     {
-        KeyCode? code = key.Key switch
+        KeyCode code = key.Key switch
         {
             ConsoleKey.UpArrow => KeyCode.UpArrow,
             ConsoleKey.DownArrow => KeyCode.DownArrow,
@@ -62,9 +62,9 @@ public static class Program
         {
             Input.Type(key.KeyChar.ToString());
         }
-        if (Enum.IsDefined(code.Value))
+        if (Enum.IsDefined(code))
         {
-            Input.Press(code.Value, Hold);
+            Input.Press(code, Hold);
         }
     }
 }
