@@ -31,8 +31,6 @@ namespace DG.Tweening
 
     public enum LogBehaviour
     {
-        Default,
-        Verbose,
         ErrorsOnly
     }
 
@@ -202,7 +200,6 @@ namespace DG.Tweening
         // and a callback runs when the position passes its time.
         internal override void Goto(float p)
         {
-            started = true;
             for (int i = items.Count - 1; i >= 0; i--)
             {
                 if (items[i].at > p && items[i].tween?.started == true)
