@@ -63,7 +63,7 @@ public class WeaponControl : MonoBehaviour
     void OnTriggerEnter(Collider collider)
     {
         c = collider.GetComponent<Character>();
-        if (c != null && c.charType == whoToDamage)
+        if (isAttacking && c != null && c.charType == whoToDamage)
         {
             c.TakeDamage(attackDamage);
             if (c.charType == (CHARTYPE.Friend))

@@ -114,10 +114,29 @@ public class GameTests
     {
         Start(true);
         ToBattle("your wife");
+        // A weapon that touches a foe while it doesn't attack does no harm.
+        Transform player = GameObject.FindGameObjectsWithTag("Player")[0].transform;
+        Character foe = Fighters("EnemyTeam").First();
+        player.position = new Vector3(100, 0, 100);
+        foe.transform.position = player.GetComponent<PlayerController>().weapon.transform.position;
+        float health = foe.health;
+        Run(0.1f);
+        Assert.Equal(health, foe.health);
         Until(() => Fighters("PlayerTeam").Concat(Fighters("EnemyTeam")).Any(c => c.health < 10));
+        // The level starts again 4.5 s on, when the first sacrifice's noise is high: only the new noise, from 0.2, shows.
+        Until(() => scene.sacrifice.Noise.color.a < 0.21f);
         Kill("Player");
         Until(() => scene.battle.message.text == "DEFEAT!");
-        ToBattle("your wife");
+        Until(() => scene.sacrifice.gameObject.activeSelf);
+        Run(1);
+        Assert.True(scene.sacrifice.Noise.color.a < 0.22f);
+        // The same for the battle's noise: the battle starts 7.5 s after the answer, when the first battle's noise is high.
+        Until(() => scene.sacrifice.currentState == SacrificeModule.STATES.Question && scene.battle.canvas.Noise.color.a < 0.015f);
+        Input.Press(KeyCode.Y, 0);
+        Until(() => scene.state.currentState == StateManager.GAMESTATE.Battle);
+        Run(1);
+        Assert.True(scene.battle.canvas.Noise.color.a < 0.02f);
+        Until(() => scene.battle.platform.activeSelf);
         Kill("EnemyTeam");
         Until(() => scene.battle.message.text == "VICTORY!");
         Until(() => scene.sacrifice.currentText.text == "Sacrifice a chicken? (Y/N)");

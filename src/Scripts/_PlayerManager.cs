@@ -12,6 +12,7 @@ public class PlayerManager : MonoBehaviour
     private Rigidbody playerBody;
     private bool initialized;
     private bool isAttacking;
+    private bool attackPressed;
     public static PlayerManager Instance;
 
     void Awake()
@@ -26,10 +27,18 @@ public class PlayerManager : MonoBehaviour
     {
         initialized = true;
 
-        rotationSpeed = rotationSpeed * Time.deltaTime;
-        movementSpeed = playerSpeed * Time.deltaTime;
+        rotationSpeed = rotationSpeed * Time.fixedDeltaTime;
+        movementSpeed = playerSpeed * Time.fixedDeltaTime;
         health = playerHealth;
         damage = playerDamage;
+    }
+
+    void Update()
+    {
+        if (initialized && Input.GetKeyDown(KeyCode.Space))
+        {
+            attackPressed = true;
+        }
     }
 
     void FixedUpdate()
@@ -54,8 +63,9 @@ public class PlayerManager : MonoBehaviour
                 playerTransform.Rotate(Vector3.up * rotationSpeed);
             }
 
-            if (Input.GetKeyDown(KeyCode.Space))
+            if (attackPressed)
             {
+                attackPressed = false;
                 transform.GetChild(1).gameObject.SetActive(true);
                 isAttacking = true;
 

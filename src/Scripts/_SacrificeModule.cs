@@ -76,6 +76,7 @@ public class SacrificeModule : MonoBehaviour
 
     int currentChatNumber = -1;
     public float delayTimeMultiplier = 1;
+    Sequence noiseSequence;
 
     void Awake()
     {
@@ -93,7 +94,12 @@ public class SacrificeModule : MonoBehaviour
 
         Noise.color = new Color(c.r, c.g, c.b, 0.2f);
 
+        if (noiseSequence != null)
+        {
+            noiseSequence.Kill();
+        }
         Sequence s = DOTween.Sequence();
+        noiseSequence = s;
 
         s.Append(Noise.DOFade(0.4f, 5).SetEase(Ease.InSine));
         s.Append(Noise.DOFade(0.2f, 5).SetEase(Ease.OutSine));

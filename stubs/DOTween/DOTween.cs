@@ -244,6 +244,15 @@ namespace DG.Tweening
         }
     }
 
+    public static class TweenExtensions
+    {
+        // Stops the tween where it is; it is no longer updated.
+        public static void Kill(this Tween t)
+        {
+            DOTween.tweens.Remove(t);
+        }
+    }
+
     public static class ShortcutExtensions
     {
         static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)

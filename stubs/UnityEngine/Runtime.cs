@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public static float time => (float)now;
         public static float deltaTime { get; internal set; }
+        // Unity's default physics step; the stand-in runs FixedUpdate once a frame.
+        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     // Unity's key codes for the keys that the game reads.

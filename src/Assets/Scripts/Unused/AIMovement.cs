@@ -25,7 +25,7 @@ public class AIMovement : MonoBehaviour
 		closestEnemy = null;
 		closestFive = new GameObject[5];
 		transform.GetChild(1).gameObject.SetActive(false);
-		speed = UnityEngine.Random.Range(minSpeed, maxSpeed) * Time.deltaTime;
+		speed = UnityEngine.Random.Range(minSpeed, maxSpeed);
 	}
 
 	void FixedUpdate ()
@@ -72,7 +72,7 @@ public class AIMovement : MonoBehaviour
 				float curDistance = diff.sqrMagnitude;
 			
 				if (curDistance < distance) {
-					if (closestFive [i] == go) {
+					if (Array.IndexOf (closestFive, go, 0, i) >= 0) {
 						continue;
 					}
 				
@@ -82,7 +82,7 @@ public class AIMovement : MonoBehaviour
 				}
 			}
 		}
-		int rand = UnityEngine.Random.Range (0, 4);
+		int rand = UnityEngine.Random.Range (0, Math.Min (4, enemies.Length));
 		return closestFive [rand];
       
 	}

@@ -5,7 +5,7 @@ public class CollisionManager : MonoBehaviour
 	AIMovement enemyAttackDetails;
 	PlayerManager playerAttackDetails;
 
-	int health;
+	public int health;
 	int damage;
 	int playerHealth;
 	int playerDamage;
