@@ -104,11 +104,11 @@ public class EnemyController : Character
 		
 		
 		int max = (num >= tempList.Count)? (tempList.Count - 1) : num;
-		int num2 = UnityEngine.Random.Range (0, max);
+		int index = UnityEngine.Random.Range (0, max);
 		
 		
 		//Then Pick A Random Element From The List
-		return tempList[num2];
+		return tempList[index];
 	}
 	
 	float DistanceToMe(Vector3 pos)
