@@ -105,13 +105,13 @@ public class BattleManager : MonoBehaviour {
 	{	
 		//Spawning Allies
 		for (int i = 0; i < config.totalAllies; i++) {
-			GameObject m1 = Instantiate (ally, new Vector3 (UnityEngine.Random.Range (-maxRange, maxRange), 0f, UnityEngine.Random.Range (-maxRange, maxRange)), Quaternion.Euler(0f,90f,0f)) as GameObject;
+			GameObject m1 = Instantiate (ally, new Vector3 (UnityEngine.Random.Range (-maxRange, maxRange), 0f, UnityEngine.Random.Range (-maxRange, maxRange)), Quaternion.Euler(0f,90f,0f));
 			m1.transform.parent = transform;
 			playerList.Add (m1.transform);
 		}
 		
 		//Spawning Player
-		newPlayer = Instantiate (player, new Vector3 (0f, 0f, 0f), Quaternion.Euler(0f,90f,0f)) as GameObject;
+		newPlayer = Instantiate (player, new Vector3 (0f, 0f, 0f), Quaternion.Euler(0f,90f,0f));
 		newPlayer.GetComponent<PlayerController>().Init (playerData.maxSpeed, playerData.maxHealth, playerData.maxDamage, playerData.fireRate);
 		playerList.Add(newPlayer.transform);
 		
@@ -120,7 +120,7 @@ public class BattleManager : MonoBehaviour {
 		
 		//Spawning Enemies
 		for (int i = 0; i < config.totalEnemies; i++) {
-			GameObject m1 = Instantiate (enemy, new Vector3 (UnityEngine.Random.Range (-maxRange,maxRange), 0f, UnityEngine.Random.Range (-maxRange,maxRange)), Quaternion.Euler(0f,90f,0f)) as GameObject;
+			GameObject m1 = Instantiate (enemy, new Vector3 (UnityEngine.Random.Range (-maxRange,maxRange), 0f, UnityEngine.Random.Range (-maxRange,maxRange)), Quaternion.Euler(0f,90f,0f));
 			m1.transform.parent = transform;
 			enemyList.Add (m1.transform);
 		}

@@ -52,7 +52,7 @@ public class GameManager : MonoBehaviour
 
 		//The player controlling the whole army
 		playerPos = new Vector3 (-20, 0, 0);
-		GameObject thePlayer = Instantiate (player, playerPos, Quaternion.Euler (0, 90f, 0)) as GameObject;
+		GameObject thePlayer = Instantiate (player, playerPos, Quaternion.Euler (0, 90f, 0));
 		PlayerController controller = thePlayer.GetComponent<PlayerController>();
 		controller.Init (battleConfig.playerSpeed,battleConfig.playerHealth,battleConfig.playerDamage,0.5f);
 		playerList.Add (controller.transform);
@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
 		tempPosZ = -23;
 		for (int i = 1; i <= battleConfig.playerCount; i++) {
             
-			GameObject pTeamMember = Instantiate (playerTeam, new Vector3 (-22, 0, tempPosZ), Quaternion.Euler (0, 90f, 0)) as GameObject;
+			GameObject pTeamMember = Instantiate (playerTeam, new Vector3 (-22, 0, tempPosZ), Quaternion.Euler (0, 90f, 0));
 			
 			pTeamMember.name = "player" + i;
 			tempPosZ += battleGround.arenaWidthX / battleConfig.playerCount;
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 		//The enemies being spawned at right hand
 		tempPosZ = -23;
 		for (int i = 1; i <= battleConfig.enemyCount; i++) {
-			GameObject eTeamMember = Instantiate (enemyTeam, new Vector3 (22, 0, tempPosZ), Quaternion.Euler (0, 270f, 0)) as GameObject;
+			GameObject eTeamMember = Instantiate (enemyTeam, new Vector3 (22, 0, tempPosZ), Quaternion.Euler (0, 270f, 0));
 			eTeamMember.name = "enemy" + i;
 			
 			EnemyController eController = eTeamMember.GetComponent<EnemyController> ();
