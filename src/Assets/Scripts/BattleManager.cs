@@ -111,7 +111,7 @@ public class BattleManager : MonoBehaviour {
 		}
 		
 		//Spawning Player
-		newPlayer = Instantiate (player, new Vector3 (0f, 0f, 0f), Quaternion.Euler(0f,90f,0f));
+		newPlayer = Instantiate (player, Vector3.zero, Quaternion.Euler(0f,90f,0f));
 		newPlayer.GetComponent<PlayerController>().Init (playerData.maxSpeed, playerData.maxHealth, playerData.maxDamage, playerData.fireRate);
 		playerList.Add(newPlayer.transform);
 		
